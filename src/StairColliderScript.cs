@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StairColliderScript : MonoBehaviour {
+
+
+	void OnTriggerEnter(Collider col)
+	{
+		col.transform.root.GetComponent<PlayerScript>().StairFall();
+	}
+
+}
