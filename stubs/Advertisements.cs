@@ -33,7 +33,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		static readonly Dictionary<string, MetaData> Kept = new Dictionary<string, MetaData>();
-		public static bool isInitialized { get; private set; }
+		public static bool isInitialized { get; set; }
 		public static ShowResult NextResult = ShowResult.Finished;
 
 		public static void Initialize(string gameId, bool testMode) => isInitialized = true;
