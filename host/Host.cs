@@ -169,13 +169,13 @@ public static class Host
 		{
 			return "\"" + s + "\"";
 		}
-		if (value is IEnumerable list)
-		{
-			return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
-		}
 		if (value is UnityEngine.Object o)
 		{
 			return o ? o.name + (o is Component ? " (" + o.GetType().Name + ")" : "") : "null";
+		}
+		if (value is IEnumerable list)
+		{
+			return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
 		}
 		return value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
 	}

@@ -9,6 +9,7 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Engine.RegisterScene(0, BuildMenu);
+		RegisterMaps();
 	}
 
 	static GameObject Obj(string name, Transform parent = null, bool active = true)

@@ -50,7 +50,7 @@ namespace UnityEngine
 		static bool mouseHeld, mouseDown, mouseUp;
 		static readonly List<Touch> Touches = new List<Touch>();
 
-		public static Vector3 mousePosition;
+		public static Vector3 mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		public static Vector3 acceleration;
 
 		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
@@ -105,7 +105,7 @@ namespace UnityEngine
 			Held.Clear();
 			Touches.Clear();
 			mouseHeld = false;
-			mousePosition = Vector3.zero;
+			mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 			acceleration = Vector3.zero;
 		}
 	}

@@ -34,6 +34,28 @@ static class Play
 		return folder;
 	}
 
+	// Past the first run (no tutorial) on map 0, after the map's first frame.
+	public static PlayerScript Ride(Action<SaveScript.SaveClass> setup = null)
+	{
+		Launch();
+		Save.CompletedRuns = 1;
+		setup?.Invoke(Save);
+		Click("PlayMap");
+		Engine.RunFrames(2);
+		return Host.Find("Player").GetComponent<PlayerScript>();
+	}
+
+	public static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds / Engine.FrameTime && !done(); i++)
+		{
+			Engine.RunFrame();
+		}
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	public static Animator Anim => Host.Find("Player/LandAngle/Model").GetComponent<Animator>();
+
 	public static void Run(params string[] commands)
 	{
 		foreach (string c in commands)

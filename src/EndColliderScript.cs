@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EndColliderScript : MonoBehaviour {
+
+
+	void OnTriggerEnter(Collider col)
+	{
+		col.transform.root.GetComponent<PlayerScript>().ReachedTheEnd();
+	}
+
+}
