@@ -42,6 +42,11 @@ public class RideTests
 		p.CurrentSpeed = 0f;
 		Play.Run("frames 1");
 		Assert.Equal(2f, p.CurrentSpeed);
+
+		p.CurrentSpeed = 5f;
+		p.transform.eulerAngles = new Vector3(10, 180, 0);
+		Play.Run("frames 50");
+		Assert.Equal(5f + 1.2f - 0.3f, p.CurrentSpeed, 1);
 	}
 
 	[Fact]
@@ -65,7 +70,13 @@ public class RideTests
 	public void ASwipeMarksTheTrickJumpsAndScores()
 	{
 		PlayerScript p = Play.Ride(s => s.OwnedTricks[0] = true);
+		RectTransform left = Host.Find("MapToMenuPfb/Tricks2").GetComponent<RectTransform>();
+		Assert.Equal(0.25f, (left.anchorMin.x + left.anchorMax.x) / 2, 4);
+		Assert.Equal(0.3f * 1080 / 1920, left.anchorMax.x - left.anchorMin.x, 4);
 		Play.Run("mousedown 1200 500");
+		RectTransform right = Host.Find("MapToMenuPfb/Tricks1").GetComponent<RectTransform>();
+		Assert.Equal(1200f / 1920, (right.anchorMin.x + right.anchorMax.x) / 2, 4);
+		Assert.Equal(0.3f, right.anchorMax.y - right.anchorMin.y, 4);
 		Assert.True(Play.Active("MapToMenuPfb/Tricks1/Trick2"));
 		Assert.False(Play.Active("MapToMenuPfb/Tricks1/Trick4"));
 		Play.Run("mousemove 1200 800");
