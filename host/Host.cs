@@ -152,7 +152,7 @@ public static class Host
 			{
 				object value = f.GetValue(c);
 				Console.WriteLine("  " + f.Name + " = " + Format(value));
-				if (value != null && f.FieldType.IsNested && f.FieldType.IsSerializable && f.FieldType.IsClass)
+				if (value != null && f.FieldType.IsNested && f.FieldType.IsClass)
 				{
 					foreach (FieldInfo inner in f.FieldType.GetFields())
 					{

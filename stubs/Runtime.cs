@@ -133,7 +133,6 @@ namespace UnityEngine
 
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out int v) ? v : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 
 		public static void SetInt(string key, int value)
 		{
