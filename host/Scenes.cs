@@ -131,7 +131,10 @@ public static partial class Scenes
 		for (int i = 1; i <= count; i++)
 		{
 			HolderMapSelection card = Add<HolderMapSelection>(prefix + i, selector.transform);
-			card.HighscoreNumber = Label("Highscore", card.transform, "-").gameObject;
+			if (prefix == "Map")
+			{
+				card.HighscoreNumber = Label("Highscore", card.transform, "-").gameObject;
+			}
 			card.Selected = Label("Selected", card.transform, "SELECTED").gameObject;
 			card.SelectBox = Label("SelectBox", card.transform, "SELECT").gameObject;
 			card.BuyBox = Label("BuyBox", card.transform, "BUY").gameObject;
