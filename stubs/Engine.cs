@@ -93,7 +93,7 @@ namespace UnityEngine
 			now += deltaTime;
 			Physics.Step();
 			List<MonoBehaviour> scripts = World.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-			foreach (MonoBehaviour b in scripts.Where(Runs))
+			foreach (MonoBehaviour b in scripts)
 			{
 				if (!b.started && Runs(b))
 				{

@@ -117,7 +117,8 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<BoxCollider> boxes = Boxes.ToList();
-			foreach (Rigidbody body in Engine.World.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+			List<Rigidbody> bodies = Engine.World.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList();
+			foreach (Rigidbody body in bodies)
 			{
 				if (!body.isKinematic)
 				{
@@ -125,7 +126,7 @@ namespace UnityEngine
 				}
 			}
 			HashSet<(Collider, BoxCollider)> now = new HashSet<(Collider, BoxCollider)>();
-			foreach (Rigidbody body in Engine.World.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>())
+			foreach (Rigidbody body in bodies)
 			{
 				foreach (BoxCollider own in body.GetComponentsInChildren<BoxCollider>().Where(c => c.enabled))
 				{
