@@ -478,10 +478,10 @@ public class MenuScript : MonoBehaviour
     string os = SystemInfo.operatingSystem;
     if (os.StartsWith("Android")) // Gets operating system 
     {
-      // The API number is taken from the text after the first '-' in the OS string. Any other
+      // The API number is the first word after the first '-' in the OS string. Any other
       // layout throws, and the catch leaves quality 1.
       string[] versiondigit = os.Split('-');
-      int android = int.Parse(versiondigit[1]);
+      int android = int.Parse(versiondigit[1].Split(' ')[0]);
       if (android <= 22) // Android API 22 or lower, use quality == 0
       {
         PlayerPrefs.SetInt("ActiveQuality", 0);
@@ -654,7 +654,7 @@ public class MenuScript : MonoBehaviour
       SaveScript.Singleton.SaveData.DidRate = true;
       SaveScript.Singleton.SaveFromSaveData();
       RateScreen.SetActive(false);
-      Application.OpenURL(RateLinkAndroid);
+      Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? RateLinkIOS : RateLinkAndroid);
     }
 
     public void ButtonQuestionMark() // Tutotial button

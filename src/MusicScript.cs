@@ -73,8 +73,9 @@ public class MusicScript : MonoBehaviour {
 
 	public void PlayRandomSong ()
 	{
-		// Does not reset SwitchSongAt, so the previous timer still fires the next song.
 		SongPlaying = UnityEngine.Random.Range ( 0, AllSongs.Length );
+
+		SwitchSongAt = Time.time + 3 + AllSongs[SongPlaying].length;
 
 		GetComponent<AudioSource>().clip = AllSongs[SongPlaying];
 		GetComponent<AudioSource>().Play ();

@@ -387,7 +387,7 @@ public class PlayerScript : MonoBehaviour
                 }
             else if(Sliding == 3) //Left
                 {
-                if(HorInp <= -0.2f)
+                if(HorInp <= 0.2f)
                     {
                     Sliding = 1;
                     Anim.SetInteger("Slide", 1);
@@ -448,7 +448,7 @@ public class PlayerScript : MonoBehaviour
                 }
             else if(Sliding == 10) //Left
                 {
-                if(HorInp <= -0.2f)
+                if(HorInp <= 0.2f)
                     {
                     Sliding = 9;
                     Anim.SetInteger("Slide", 9);
@@ -801,13 +801,13 @@ public class PlayerScript : MonoBehaviour
                 {
                       
                 Vector2 MobTouch = Input.GetTouch(i).position;
-                // Touch y is flipped to top-down so the button rectangle and swipe math use the
-                // same orientation as other code; the normalized start y is flipped back for the
-                // trick panel.
+                // Touch y is flipped to top-down for the swipe math; the button rectangle, as on
+                // PC, reads the unflipped position, and the normalized start y is flipped back for
+                // the trick panel.
                 MobTouch.y = Screen.height - MobTouch.y;
                 if (Input.GetTouch(i).phase == TouchPhase.Began)
                     {
-                    if (new Rect(Screen.width * (9 / 10f), Screen.height * (9 / 10f), Screen.width * (1 / 10f), Screen.height * (1 / 10f)).Contains(MobTouch))
+                    if (new Rect(Screen.width * (9 / 10f), Screen.height * (9 / 10f), Screen.width * (1 / 10f), Screen.height * (1 / 10f)).Contains(Input.GetTouch(i).position))
                     {
                     return;
                     }
@@ -1330,10 +1330,9 @@ public class PlayerScript : MonoBehaviour
                 }
             if(stateInfo.tagHash == Animator.StringToHash("TrickDouble") && CurrentState != LastStateHash)
                 {
-                // TrickDouble scores by clip length over normalizedTime, halved; a 2 s clip read
-                // at normalizedTime 0.5 gives 2/0.5/2 = 2, so 200 points times the style
-                // multiplier. A normalizedTime of zero on the first frame would divide by zero.
-                float StateLength = stateInfo.length / (stateInfo.normalizedTime ); //doubletimes
+                // TrickDouble scores by played duration, halved; a 2 s clip at speed 1 gives
+                // 2/1/2 = 1, so 100 points times the style multiplier, once per state entry.
+                float StateLength = stateInfo.length / stateInfo.speed; //doubletimes
                 StateLength /= 2f;
                 CurrentPoints += 100 * StateLength * PointMultiplierFromStyle();
                 }

@@ -337,6 +337,9 @@ public class MenuTests
 			Play.Click("ButtonDoRate");
 			Assert.False(Play.Active("Canvas/RateScreen"));
 			Assert.Contains("OpenURL: " + Play.Menu.RateLinkAndroid, log);
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			Play.Click("ButtonDoRate");
+			Assert.Equal("OpenURL: " + Play.Menu.RateLinkIOS, log[log.Count - 1]);
 		}
 		finally
 		{

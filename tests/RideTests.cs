@@ -135,6 +135,34 @@ public class RideTests
 	}
 
 	[Fact]
+	public void TouchesInTheTopRightCornerAreLeftForTheButtons()
+	{
+		PlayerScript p = Play.Ride();
+		p.OnPC = false;
+		Input.SetTouches(new Touch { position = new Vector2(1800, 1050), phase = TouchPhase.Began });
+		Engine.RunFrame();
+		Assert.False(Play.Active("MapToMenuPfb/Tricks1/Trick1"));
+
+		Input.SetTouches(new Touch { position = new Vector2(1800, 30), phase = TouchPhase.Began });
+		Engine.RunFrame();
+		Assert.True(Play.Active("MapToMenuPfb/Tricks1/Trick1"));
+		Input.SetTouches(new Touch { position = new Vector2(1800, 30), phase = TouchPhase.Ended });
+		Play.Run("frames 3");
+		Assert.False(p.Grounded);
+	}
+
+	[Fact]
+	public void ADoubleTrickScoresItsLengthOnceWhenItStarts()
+	{
+		PlayerScript p = Play.Ride();
+		Play.Anim.States[0] = ("Trick", "TrickDouble", 2f);
+		Play.Run("keydown Space", "keyup Space", "frames 2");
+		float before = p.CurrentPoints;
+		Play.Run("keydown Alpha1", "frames 2");
+		Assert.Equal(100 * 2f / 2 * 0.4f, p.CurrentPoints - before, 2);
+	}
+
+	[Fact]
 	public void HeldTrickKeysPlayInTheAirAndLandingInOneFalls()
 	{
 		PlayerScript p = Play.Ride();
@@ -223,6 +251,21 @@ public class RideTests
 		Play.RunUntil(() => At(p).y < 0.01f && p.Grounded, 10);
 		Assert.Equal(0, Play.Anim.GetInteger("Slide"));
 		Assert.True(int.Parse(Play.Text("MapToMenuPfb/DuringGameplay/Points")) > 100);
+	}
+
+	[Theory]
+	[InlineData(false, 1, 3)]
+	[InlineData(true, 9, 10)]
+	public void ASideSlideReturnsToTheMiddleWithinTheHysteresis(bool switchStance, int middle, int side)
+	{
+		JumpOntoTheRail(switchStance ? new[] { "keydown D", "keyup D" } : new string[0]);
+		Assert.Equal(middle, Play.Anim.GetInteger("Slide"));
+		Play.Run("mousemove 1500 500", "frames 1");
+		Assert.Equal(side, Play.Anim.GetInteger("Slide"));
+		Play.Run("mousemove 1200 500", "frames 1");
+		Assert.Equal(side, Play.Anim.GetInteger("Slide"));
+		Play.Run("mousemove 1100 500", "frames 1");
+		Assert.Equal(middle, Play.Anim.GetInteger("Slide"));
 	}
 
 	[Fact]
