@@ -121,9 +121,7 @@ public class SaveScript : MonoBehaviour {
 				BinaryFormatter savebf = new BinaryFormatter();
 				savebf.Binder = new SaveBinder();
 				savefs = File.Open(Application.persistentDataPath + "/PlayerData.dat", FileMode.Open);
-				SaveClass mylvlset = new SaveClass();
-				mylvlset = savebf.Deserialize(savefs) as SaveClass;
-				SaveData = mylvlset;
+				SaveData = savebf.Deserialize(savefs) as SaveClass;
 
 				savefs.Close();
 			}
@@ -156,9 +154,7 @@ public class SaveScript : MonoBehaviour {
 		{
 			BinaryFormatter savebf = new BinaryFormatter();
 			savefs = File.Create(Application.persistentDataPath + "/PlayerData.dat");
-			SaveClass mylvlset = new SaveClass();
-			mylvlset = SaveData;
-			savebf.Serialize(savefs, mylvlset);
+			savebf.Serialize(savefs, SaveData);
 			savefs.Close();
 		}
 		catch (System.Exception)
