@@ -146,11 +146,11 @@ public class MenuScript : MonoBehaviour
     // example, 20 runs add 300 coins.
     if (SaveScript.Singleton.SaveData.LastUpdate < 5 && SaveScript.Singleton.SaveData.CompletedRuns > 15) // If its an older version that had bug when buying items
     {
-      int coronly = SaveScript.Singleton.SaveData.CompletedRuns - 15; // how many games was played in chapter 1 only
-      if (coronly < 1)
-        coronly = 1;
+      int extraRuns = SaveScript.Singleton.SaveData.CompletedRuns - 15; // how many games was played in chapter 1 only
+      if (extraRuns < 1)
+        extraRuns = 1;
 
-      SaveScript.Singleton.SaveData.Coins = SaveScript.Singleton.SaveData.Coins + (60 * coronly); // Add coins, how many was played if it was played 1, 2 or 2+ times
+      SaveScript.Singleton.SaveData.Coins = SaveScript.Singleton.SaveData.Coins + (60 * extraRuns); // Add coins, how many was played if it was played 1, 2 or 2+ times
       if(SaveScript.Singleton.SaveData.Coins < 100)
         SaveScript.Singleton.SaveData.Coins = 100; // At least 100 coins
 
@@ -1278,7 +1278,7 @@ public class MenuScript : MonoBehaviour
           if (pos.x < -(864 * (ScrollAmount - 1))) // Stops from moving too much right (to infinty, screen width * number of elements in scrollview)
             pos.x = -(864 * (ScrollAmount - 1));
 
-          Selector.GetComponent<RectTransform>().anchoredPosition = pos; // Move the scrollview with the dedescribeded restrictions
+          Selector.GetComponent<RectTransform>().anchoredPosition = pos; // Move the scrollview with the described restrictions
 
         }
       }
@@ -1578,10 +1578,8 @@ public class MenuScript : MonoBehaviour
 
         int ownedskill1 = SaveScript.Singleton.SaveData.OwnedCharSkills1[i]; // Current owned skill level
         int ownedskill2 = SaveScript.Singleton.SaveData.OwnedCharSkills2[i]; // Current owned skill level
-        GameObject[] skill1json = new GameObject[10];
-        skill1json = skill1.SkillPoints;
-        GameObject[] skill2json = new GameObject[10];
-        skill2json = skill2.SkillPoints;
+        GameObject[] skill1Points = skill1.SkillPoints;
+        GameObject[] skill2Points = skill2.SkillPoints;
 
         // Levels 0 to 9 show the price of the next level. At 10 the skill is treated as maxed and
         // locked.
@@ -1615,19 +1613,19 @@ public class MenuScript : MonoBehaviour
         {
           if (j < ownedskill1) // if skill is owned
           {
-            skill1json[j].GetComponent<Image>().color = Color.yellow; // owned ones are yellow
+            skill1Points[j].GetComponent<Image>().color = Color.yellow; // owned ones are yellow
           }
           else
           {
-            skill1json[j].GetComponent<Image>().color = Color.black; // others is dark
+            skill1Points[j].GetComponent<Image>().color = Color.black; // others is dark
           }
           if (j < ownedskill2) // if skill is owned
           {
-            skill2json[j].GetComponent<Image>().color = Color.yellow;
+            skill2Points[j].GetComponent<Image>().color = Color.yellow;
           }
           else
           {
-            skill2json[j].GetComponent<Image>().color = Color.black;
+            skill2Points[j].GetComponent<Image>().color = Color.black;
           }
         }
 
@@ -1697,10 +1695,8 @@ public class MenuScript : MonoBehaviour
           
         int ownedskill1 = SaveScript.Singleton.SaveData.OwnedBikeSkills1[i]; // Current owned skill level
         int ownedskill2 = SaveScript.Singleton.SaveData.OwnedBikeSkills2[i];
-        GameObject[] skill1json = new GameObject[10];
-        skill1json = skill1.SkillPoints;
-        GameObject[] skill2json = new GameObject[10];
-        skill2json = skill2.SkillPoints;
+        GameObject[] skill1Points = skill1.SkillPoints;
+        GameObject[] skill2Points = skill2.SkillPoints;
 
         
 
@@ -1731,19 +1727,19 @@ public class MenuScript : MonoBehaviour
         {
           if (j < ownedskill1) // if skill is owned
           {
-            skill1json[j].GetComponent<Image>().color = Color.yellow; // owned ones are yellow
+            skill1Points[j].GetComponent<Image>().color = Color.yellow; // owned ones are yellow
           }
           else
           {
-            skill1json[j].GetComponent<Image>().color = Color.black; // others is dark
+            skill1Points[j].GetComponent<Image>().color = Color.black; // others is dark
           }
           if (j < ownedskill2)
           {
-            skill2json[j].GetComponent<Image>().color = Color.yellow;
+            skill2Points[j].GetComponent<Image>().color = Color.yellow;
           }
           else
           {
-            skill2json[j].GetComponent<Image>().color = Color.black;
+            skill2Points[j].GetComponent<Image>().color = Color.black;
           }
         }
       }
