@@ -59,22 +59,14 @@ public class Purchaser : MonoBehaviour, IStoreListener
 			return;
 		}
 
-		string P1 = m_StoreController.products.WithID(GemSmall).metadata.localizedPriceString;
-		string P2 = m_StoreController.products.WithID(GemMedium).metadata.localizedPriceString;
-		string P3 = m_StoreController.products.WithID(GemBig).metadata.localizedPriceString;
-		string P4 = m_StoreController.products.WithID(PromoPack).metadata.localizedPriceString;
+		SaveScript.Singleton.IAPPrice1 = m_StoreController.products.WithID(GemSmall).metadata.localizedPriceString;
+		SaveScript.Singleton.IAPPrice2 = m_StoreController.products.WithID(GemMedium).metadata.localizedPriceString;
+		SaveScript.Singleton.IAPPrice3 = m_StoreController.products.WithID(GemBig).metadata.localizedPriceString;
+		SaveScript.Singleton.IAPPrice4 = m_StoreController.products.WithID(PromoPack).metadata.localizedPriceString;
 
-		SaveScript.Singleton.IAPPrice1 = P1;
-		SaveScript.Singleton.IAPPrice2 = P2;
-		SaveScript.Singleton.IAPPrice3 = P3;
-		SaveScript.Singleton.IAPPrice4 = P4;
-
-		double P1D = (double)m_StoreController.products.WithID(GemSmall).metadata.localizedPrice;
-		double P2D = (double)m_StoreController.products.WithID(GemMedium).metadata.localizedPrice;
-		double P3D = (double)m_StoreController.products.WithID(GemBig).metadata.localizedPrice;
-		SaveScript.Singleton.IAPPrice1Dec = (float)P1D;
-		SaveScript.Singleton.IAPPrice2Dec = (float)P2D;
-		SaveScript.Singleton.IAPPrice3Dec = (float)P3D;
+		SaveScript.Singleton.IAPPrice1Dec = (float)m_StoreController.products.WithID(GemSmall).metadata.localizedPrice;
+		SaveScript.Singleton.IAPPrice2Dec = (float)m_StoreController.products.WithID(GemMedium).metadata.localizedPrice;
+		SaveScript.Singleton.IAPPrice3Dec = (float)m_StoreController.products.WithID(GemBig).metadata.localizedPrice;
 
 		GameObject mc = GameObject.Find("Main Camera");
 		if (mc)
