@@ -7,7 +7,7 @@ public class MusicScript : MonoBehaviour {
 	public AudioClip[] AllSongs = new AudioClip[3];
 	public string[] SongTexts = new string[3];
 	public GameObject MusicUI;
-	public UnityEngine.UI.Text MusicText;
+	public Text MusicText;
 
 	int SongPlaying;
 
