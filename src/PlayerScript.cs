@@ -1685,7 +1685,7 @@ public class PlayerScript : MonoBehaviour
         RaycastHit Hit;
         // Probes 0.8 ahead at 0.25 height, ignoring triggers, so rails still set as triggers do
         // not count.
-        if(Physics.Raycast(Origin, transform.forward, out Hit, 0.8f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if(Physics.Raycast(Origin, transform.forward, out Hit, 0.8f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
         {
             // Only near-vertical faces count as walls; slopes and ramps are ridden over.
             if (Hit.normal.y > -0.1f && Hit.normal.y < 0.1f)
@@ -1844,7 +1844,7 @@ public class PlayerScript : MonoBehaviour
         // scheduled.
         for (int i = 0; i < 50; i++)
             {
-            if(SimuSpeed > 0d)
+            if(SimuSpeed > 0f)
                 {
                 SimuSpeed -= Interval*LooseSpeedRate;
                 if(SimuSpeed < MinimumSpeed)
@@ -1956,7 +1956,7 @@ public class PlayerScript : MonoBehaviour
         Vector3 Origin = transform.position + transform.up * 0.5f;
         Origin += transform.forward * 0.5f;
         RaycastHit Hit;
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             // A nearly vertical surface counts as not ground; the rider is made airborne and
             // levelled so a wall is not ridden up.
@@ -1987,7 +1987,7 @@ public class PlayerScript : MonoBehaviour
             return;
             }
         Origin += transform.forward *-0.8f ; //Back
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             if (Hit.normal.y < 0.2f)
                 {
@@ -2029,12 +2029,12 @@ public class PlayerScript : MonoBehaviour
         Vector3 Origin = transform.position + transform.up * 0.4f;
         Origin += transform.forward * 0.4f;
         RaycastHit Hit;
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             return Hit.transform.gameObject;
             }
         Origin += transform.forward *-0.8f ; //Back
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.5f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             return Hit.transform.gameObject;
             }
@@ -2053,7 +2053,7 @@ public class PlayerScript : MonoBehaviour
         Vector3 Origin = transform.position + transform.up * 0.4f;
         Origin += transform.forward * 0.4f;
         RaycastHit Hit;
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             // The offsets match the 0.4 probe shift so the rider's centre, not the probe point,
             // ends up on the hit.
@@ -2063,7 +2063,7 @@ public class PlayerScript : MonoBehaviour
             return;
             }
         Origin += transform.forward *-0.8f ; //Back
-        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, (int)GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
+        if (Physics.Raycast(Origin, -transform.up, out Hit, 0.6f, GroundLayer,QueryTriggerInteraction.Ignore)) //Hit a cube
             {
             transform.rotation = Quaternion.FromToRotation(transform.up, Hit.normal) * transform.rotation;
             transform.position = Hit.point;
@@ -2084,7 +2084,7 @@ public class PlayerScript : MonoBehaviour
         Characters[CurrentSelectedChar].GetComponent<Renderer>().enabled = false;
         Bikes[CurrentBikeModel].GetComponent<Renderer>().enabled = false;
 
-        Transform RigOld = Model.Find("rig/root").transform;
+        Transform RigOld = Model.Find("rig/root");
         Transform[] TRGsOld = RigOld.GetComponentsInChildren<Transform>(); //Old transform
         Transform[] TRGs = RagDoll.Find("rig/root").GetComponentsInChildren<Transform>(); //New
 
@@ -2094,8 +2094,8 @@ public class PlayerScript : MonoBehaviour
             {
             if (!TRGsOld[i].name.StartsWith("Collider"))
                 {
-                TRGs[i].transform.position = TRGsOld[i].transform.position;
-                TRGs[i].transform.rotation = TRGsOld[i].transform.rotation;
+                TRGs[i].position = TRGsOld[i].position;
+                TRGs[i].rotation = TRGsOld[i].rotation;
                 if (TRGs[i].GetComponent<Rigidbody>())
                     {
                     // The impulse scales with speed, so a crash at standstill just drops the

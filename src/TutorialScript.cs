@@ -361,7 +361,7 @@ public class TutorialScript : MonoBehaviour
 		}
 
 		float HorMult = HorInp * 40.0f;
-		if (HorMult < 0.0d)
+		if (HorMult < 0.0f)
 		{
 			HorMult *= 0.5f;
 		}
