@@ -1934,15 +1934,15 @@ public class PlayerScript : MonoBehaviour
             }
 
         }
-    IEnumerator TransitionToSide(Vector3 Position, float TrannyOver)
+    IEnumerator TransitionToSide(Vector3 Position, float TransitionTime)
         {
         Vector3 CurrentPos = transform.position;
         float newx = 0f;
         float t = 0f;
         while (t < 1f)
             {
-            // x moves over TrannyOver seconds; y and z are left to the rest of the movement code.
-            t += Time.deltaTime / TrannyOver;
+            // x moves over TransitionTime seconds; y and z are left to the rest of the movement code.
+            t += Time.deltaTime / TransitionTime;
             newx = Mathf.Lerp(CurrentPos.x, Position.x, t);
             transform.position = new Vector3(newx, transform.position.y, transform.position.z);
             yield return new WaitForEndOfFrame();
